@@ -1,0 +1,128 @@
+using System;
+using System.Globalization;
+
+using Ralrara.Apps.Administration;
+using Ralrara.Apps.Administration.Util;
+
+using Google.GData.Apps;
+using Google.GData.Client;
+using Google.GData.Documents;
+
+namespace Ralrara.Apps.Administration.Drive
+{
+   /// <summary>
+   /// Lists storage use per user, or for one user, with unit scaling and a usage threshold.
+   /// </summary>
+   public class ListQuotaCommand : Base.DomainCommand
+   {
+      public override string GetHelpMessage()
+      {
+         return "ユーザーのストレージ容量と使用状況の一覧を表示します。";
+      }
+
+      public override string GetUsage()
+      {
+         return "[<user-id>] [-kb|-mb|-gb] [-over:<usage%>] [-u]";
+      }
+
+      protected override string GetAdditionalApiScope()
+      {
+         return "";
+      }
+
+      protected override bool Execute(AppsPropertyService apps, string[] args)
+      {
+         var context = GetContext();
+         try
+         {
+            var service = new DocumentsService("apps-" + context.Domain);
+            var factory = new GDataRequestFactory(string.Empty);
+            // Authenticates with the context's bearer token instead of the request factory's own
+            // login, and pins GData protocol version 3.0.
+            factory.CustomHeaders.Add($"Authorization: Bearer {context.AccessToken}");
+            factory.CustomHeaders.Add("GData-Version: 3.0");
+            service.RequestFactory = factory;
+
+            return Execute(service, args);
+         }
+         catch (AppsException e)
+         {
+            // Service errors are rethrown as ProvisioningException so the user sees the Japanese
+            // message.
+            throw new ProvisioningException(e);
+         }
+         catch (GDataRequestException e)
+         {
+            throw ProvisioningUtils.ThrowException(e);
+         }
+      }
+
+      private bool Execute(DocumentsService service, string[] args)
+      {
+         var isLoginNameOnly = false;
+         // Usage is divided by unit, so -mb turns 3145728 bytes into 3.
+         decimal unit = 1; // default unit is bytes
+         // -1 is below any real percentage, so with no -over every user is listed.
+         decimal minUsage = -1; // minimum usage to report threshold
+
+         // When several unit options are given, the last one wins.
+         foreach (string error in args)
+         {
+            if (error.Equals("-kb", StringComparison.CurrentCultureIgnoreCase))
+            {
+               unit = 1024;
+            }
+            else
+            if (error.Equals("-mb", StringComparison.CurrentCultureIgnoreCase))
+            {
+               unit = 1024 * 1024;
+            }
+            else
+            if (error.Equals("-gb", StringComparison.CurrentCultureIgnoreCase))
+            {
+               // The cast makes the product long; 1024^3 in int arithmetic overflows and would not
+               // compile as a constant.
+               unit = (long)1024 * 1024 * 1024;
+            }
+            else
+            if (error.StartsWith("-over:", StringComparison.CurrentCultureIgnoreCase))
+            {
+               // Setting the currency symbol to "%" lets NumberStyles.Any accept "-over:80%" as
+               // 80; text that is not a number throws FormatException.
+               var info = new NumberFormatInfo();
+               info.CurrencySymbol = "%";
+               minUsage = decimal.Parse(error.Substring("-over:".Length), NumberStyles.Any, info);
+            }
+            else
+            if (error.Equals("-u", StringComparison.CurrentCultureIgnoreCase))
+            {
+               isLoginNameOnly = true;
+            }
+            else
+            if (error.StartsWith("-"))
+            {
+                  GetContext().ErrorLine("コマンドの構文が間違っています。");
+                  return false;
+            }
+         }
+
+         // A user id is only taken from the first argument; otherwise all users are listed.
+         if (args.Length > 0 && !args[0].StartsWith("-"))
+         {
+            ListQuota(ResolveEmail(ResolveEmail(args[0])), service, unit, minUsage, isLoginNameOnly);
+         }
+         else
+         {
+            foreach (var user in Users())
+            {
+               ListQuota(user.PrimaryEmail, service, unit, minUsage, isLoginNameOnly);
+            }
+         }
+
+         return true;
+      }
+      private void ListQuota(string userEmail, DocumentsService service, decimal unit, decimal minUsage, bool usernameOnly)
+      {
+      }
+   }
+}
