@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Ralrara.Apps.Administration.Commands;
 using Google.GData.Apps;
-using Google.GData.Apps.GroupsSettings;
 using Google.GData.Client;
 
 /// <summary>

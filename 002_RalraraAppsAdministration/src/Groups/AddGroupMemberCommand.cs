@@ -1,5 +1,4 @@
 using System;
-using Ralrara.Apps.Administration.Commands.Exceptions;
 using Ralrara.Apps.Administration.Util;
 
 

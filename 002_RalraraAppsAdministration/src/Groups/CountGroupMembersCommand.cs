@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ralrara.Apps.Administration.Xml;
-using Google.GData.Apps.GroupsSettings;
 using Google.GData.Client;
 
 namespace Ralrara.Apps.Administration.Groups

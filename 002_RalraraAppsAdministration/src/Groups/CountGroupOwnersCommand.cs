@@ -1,4 +1,3 @@
-using Google.GData.Apps.GroupsSettings;
 
 namespace Ralrara.Apps.Administration.Groups
 {

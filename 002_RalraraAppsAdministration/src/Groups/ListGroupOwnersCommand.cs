@@ -1,5 +1,3 @@
-using Ralrara.Apps.Administration.Xml;
-using Google.GData.Apps.GroupsSettings;
 using Google.GData.Client;
 
 namespace Ralrara.Apps.Administration.Groups

@@ -1,4 +1,3 @@
-using Ralrara.Apps.Administration.Commands.Exceptions;
 using Ralrara.Apps.Administration.Util;
 
 

@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading;
 using System.Xml;
 using Ralrara.Apps.Administration.Commands;
-using Ralrara.Apps.Administration.Commands.Exceptions;
 using Ralrara.Apps.Administration.Util;
 
 namespace Ralrara.Apps.Administration.Groups
