@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net.Http;
 using System.Threading;
 using GoogleApiServer;
 using Xunit;
@@ -72,6 +73,16 @@ namespace Ralrara.Apps.Administration.Tests
             {
                 Lines(command.Split(' '));
             }
+        }
+
+        /// <summary>
+        /// What the stand-in answers for a path of its own, for state that no command prints.
+        /// </summary>
+        public string Get(string path)
+        {
+            using var client = new HttpClient();
+            client.DefaultRequestHeaders.Add("Authorization", "Bearer test-token");
+            return client.GetStringAsync(Endpoint + path).Result;
         }
 
         public void Dispose()
