@@ -55,6 +55,7 @@ namespace Ralrara.Apps.Administration.Resources
          resource.Properties.Add(new PropertyElement("resourceCommonName", name));
          resource.Properties.Add(new PropertyElement("resourceType", type));
          resource.Properties.Add(new PropertyElement("resourceDescription", description));
+         service.Insert(ResourceUri(string.Empty), resource);
 
          return true;
       }

@@ -26,6 +26,7 @@ namespace Ralrara.Apps.Administration.Resources
             return false;
          }
 
+         service.Delete(ResourceUri(FindResourceId(args[0])));
          return true;
       }
    }

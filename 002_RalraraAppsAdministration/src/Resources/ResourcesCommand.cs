@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using Google.GData.Apps;
 
@@ -13,11 +14,19 @@ namespace Ralrara.Apps.Administration.Resources
       }
 
       /// <summary>
-      /// Always returns an empty list, so every caller sees no resources.
+      /// Every resource of the domain's calendar resource feed, all pages read.
       /// </summary>
       protected List<AppsExtendedEntry> RetrieveResources()
       {
-         return new List<AppsExtendedEntry>();
+         return GetService().QueryExtendedFeed(ResourceUri(string.Empty), true).Entries.OfType<AppsExtendedEntry>().ToList();
+      }
+
+      /// <summary>
+      /// The resource feed of the context's domain, or with an id, that resource's entry.
+      /// </summary>
+      protected Uri ResourceUri(string resourceId)
+      {
+         return new Uri(string.Format("https://apps-apis.google.com/a/feeds/calendar/resource/2.0/{0}/{1}", GetContext().Domain, resourceId));
       }
 
       /// <summary>

@@ -41,6 +41,13 @@ namespace Ralrara.Apps.Administration.Resources
             return false;
          }
 
+         var resource = new AppsExtendedEntry();
+         resource.EditUri = ResourceUri(FindResourceId(args[0]));
+         for (var i = 1; i < args.Length; i++)
+         {
+            UpdateResourceProperty(resource, args[i], GetContext());
+         }
+         service.Update(resource);
          return true;
       }
 
