@@ -121,8 +121,21 @@ namespace Ralrara.Apps.Administration.Drive
 
          return true;
       }
+      /// <summary>
+      /// Prints the address, the capacity and the use in the unit, and the use in percent, with at
+      /// most two decimals; a user below minUsage percent is left out.
+      /// </summary>
       private void ListQuota(string userEmail, DocumentsService service, decimal unit, decimal minUsage, bool usernameOnly)
       {
+         var metadata = (MetadataEntry)service.Get(string.Format("https://docs.google.com/feeds/metadata/{0}", userEmail));
+         decimal total = metadata.QuotaBytesTotal;
+         decimal used = metadata.QuotaBytesUsed;
+         var usage = total == 0 ? 0 : used * 100 / total;
+         if (usage < minUsage)
+         {
+            return;
+         }
+         GetContext().WriteLine("{0}\t{1:0.##}\t{2:0.##}\t{3:0.##}%", usernameOnly ? FindLocalPart(userEmail) : userEmail, total / unit, used / unit, usage);
       }
    }
 }
