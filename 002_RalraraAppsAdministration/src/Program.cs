@@ -60,7 +60,7 @@ namespace Ralrara.Apps.Administration
                 foreach (var command in sCommands)
                 {
                     var instance = (IAdministrationCommand)Activator.CreateInstance(command.Value);
-                    context.WriteLine("{0} {1}", command.Key, instance.GetUsage());
+                    context.WriteLine(string.Format("{0} {1}", command.Key, instance.GetUsage()).TrimEnd());
                     context.WriteLine("    {0}", instance.GetHelpMessage());
                 }
                 return 0;

@@ -6,7 +6,8 @@ using Google.GData.Extensions.Apps;
 namespace Ralrara.Apps.Administration.Resources
 {
    /// <summary>
-   /// Builds a new resource entry from name, optional type and optional description.
+   /// Builds a new resource entry from name, optional type and optional description, and inserts
+   /// it into the domain's resource feed.
    /// </summary>
    public class AddResourceCommand : ResourcesCommand
    {
