@@ -117,6 +117,20 @@ namespace Ralrara.Apps.Administration.Tests
         }
 
         [Fact]
+        public void UpdateProfileSetsTheOrganizationExternalIdAndKeepsTheOthers()
+        {
+            using var api = new StandIn(seed: "{\"users\": [{\"primaryEmail\": \"taro@example.com\", \"name\": {\"familyName\": \"Yamada\", \"givenName\": \"Taro\"}, "
+                + "\"externalIds\": [{\"type\": \"account\", \"value\": \"ACC-9\"}, {\"type\": \"organization\", \"value\": \"E1\"}]}, "
+                + "{\"primaryEmail\": \"hanako@example.com\", \"name\": {\"familyName\": \"Suzuki\", \"givenName\": \"Hanako\"}, \"externalIds\": [{\"type\": \"login_id\", \"value\": \"hsuzuki\"}]}]}");
+            api.Do("update-profile taro EID=E2", "update-profile hanako EID=E5");
+            var profiles = api.Lines("list-profiles");
+            Assert.Contains("taro@example.com\tTaro Yamada\t\t\t\t\tE2", profiles);
+            Assert.Contains("hanako@example.com\tHanako Suzuki\t\t\t\t\tE5", profiles);
+            Assert.Contains("\"value\":\"ACC-9\"", api.Get(Users + "taro@example.com"));
+            Assert.Contains("\"value\":\"hsuzuki\"", api.Get(Users + "hanako@example.com"));
+        }
+
+        [Fact]
         public void MoveUserAndTheUnitListings()
         {
             using var api = WithTaro();

@@ -84,20 +84,17 @@ namespace Ralrara.Apps.Administration.Users
         }
 
         /// <summary>
-        /// Overwrites the first external ID whatever its type, and sets the type to "organization"
-        /// only when it is blank. With an empty list, a new organization entry is added.
+        /// Sets the value of the "organization" external ID, the one OrganizationExternalId reads,
+        /// and adds a new organization entry when there is none. Other entries are left as they are.
         /// </summary>
         public void SetEmployeeId(string employeeId)
         {
             if (ExternalIds == null) {
                 ExternalIds = new List<ExternalId>();
             }
-            if (ExternalIds.Count > 0)
+            if (OrganizationExternalId != null)
             {
-                ExternalIds[0].Value = employeeId;
-                if (string.IsNullOrEmpty(ExternalIds[0].Type)) {
-                    ExternalIds[0].Type = "organization";
-                }
+                OrganizationExternalId.Value = employeeId;
             }
             else
             {
