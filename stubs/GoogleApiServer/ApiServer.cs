@@ -195,19 +195,21 @@ namespace GoogleApiServer
 
         /// <summary>
         /// One page of an Atom feed: start-index counts from 1, and a link rel="next" leads on.
+        /// Unpaged, every entry comes in one feed with no next link.
         /// </summary>
-        private Reply Feed(Request request, IEnumerable<XElement> entries)
+        private Reply Feed(Request request, IEnumerable<XElement> entries, bool paged = true)
         {
             var all = entries.ToList();
+            var pageSize = paged ? fPageSize : all.Count;
             int.TryParse(request.Query["start-index"], out var start);
             start = Math.Max(start, 1);
             var feed = new XElement(Atom + "feed", new XAttribute(XNamespace.Xmlns + "apps", Apps), new XAttribute(XNamespace.Xmlns + "gd", Gd));
-            if (start - 1 + fPageSize < all.Count)
+            if (start - 1 + pageSize < all.Count)
             {
                 feed.Add(new XElement(Atom + "link", new XAttribute("rel", "next"),
-                    new XAttribute("href", string.Format("{0}{1}?start-index={2}", request.Base, request.RawPath, start + fPageSize))));
+                    new XAttribute("href", string.Format("{0}{1}?start-index={2}", request.Base, request.RawPath, start + pageSize))));
             }
-            feed.Add(all.Skip(start - 1).Take(fPageSize));
+            feed.Add(all.Skip(start - 1).Take(pageSize));
             return AtomReply(feed);
         }
 

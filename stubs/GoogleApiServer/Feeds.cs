@@ -145,8 +145,8 @@ namespace GoogleApiServer
                     user.Delegates.Add(address);
                     return AtomReply(DelegateEntry(address));
                 case "delegation" when method == "GET":
-                    // The delegation feed is answered whole, with no next link, whatever the page size.
-                    return AtomReply(new XElement(Atom + "feed", user.Delegates.Select(DelegateEntry)));
+                    // The delegation feed is answered whole, whatever the page size.
+                    return Feed(request, user.Delegates.Select(DelegateEntry), paged: false);
                 case "delegation" when method == "DELETE" && item != null:
                     if (user.Delegates.RemoveAll(candidate => Same(candidate, item)) == 0)
                     {
