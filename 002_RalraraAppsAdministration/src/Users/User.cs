@@ -92,9 +92,10 @@ namespace Ralrara.Apps.Administration.Users
             if (ExternalIds == null) {
                 ExternalIds = new List<ExternalId>();
             }
-            if (OrganizationExternalId != null)
+            var organization = OrganizationExternalId;
+            if (organization != null)
             {
-                OrganizationExternalId.Value = employeeId;
+                organization.Value = employeeId;
             }
             else
             {
