@@ -15,8 +15,16 @@ namespace Ralrara.Apps.Administration.Domains
         public string NextPageToken { get; set; }
 
         /// <summary>
-        /// Returns this page unchanged, so Items stays null when the page holds no "domains" key.
+        /// Replaces a missing list with an empty one, so callers can AddRange every page without a
+        /// null check.
         /// </summary>
-        public DomainList Prepare() => this;
+        public DomainList Prepare()
+        {
+            if(Items == null)
+            {
+                Items = new List<Domain>(0);
+            }
+            return this;
+        }
     }
 }
