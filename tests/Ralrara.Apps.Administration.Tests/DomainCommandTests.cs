@@ -1,3 +1,6 @@
+using Newtonsoft.Json;
+using Ralrara.Apps.Administration.Customers;
+using Ralrara.Apps.Administration.Domains;
 using Xunit;
 
 namespace Ralrara.Apps.Administration.Tests
@@ -14,6 +17,7 @@ namespace Ralrara.Apps.Administration.Tests
             Assert.Equal(new[] { "example.com\tVerified\tPrimary", "example.net\t\t" }, api.Lines("list-domains", "-full"));
             Assert.Equal(new[] { "2" }, api.Lines("count-domains"));
             Assert.Equal(1, api.Run("delete-domain", "example.com").Exit);
+            Assert.Empty(JsonConvert.DeserializeObject<DomainList>("{}").Prepare().Items);
         }
 
         [Fact]
@@ -33,6 +37,7 @@ namespace Ralrara.Apps.Administration.Tests
             using var api = new StandIn();
             api.Do("add-domain example.net", "update-primary-domain example.net");
             Assert.Equal(new[] { "example.com\tVerified\t", "example.net\t\tPrimary" }, api.Lines("list-domains", "-full"));
+            Assert.Equal("{\"customerDomain\":\"example.net\"}", new Customer("example.net").ToString());
         }
 
         [Fact]

@@ -32,13 +32,13 @@ namespace Ralrara.Apps.Administration.Customers
         [JsonProperty("alternateEmail", NullValueHandling = NullValueHandling.Ignore)]
         public string AlternateEmail { get; set; }
 
-        [JsonProperty("postalAddress")]
+        [JsonProperty("postalAddress", NullValueHandling = NullValueHandling.Ignore)]
         public PostalAddress PostalAddress { get; set; }
 
-        [JsonProperty("language")]
+        [JsonProperty("language", NullValueHandling = NullValueHandling.Ignore)]
         public string Language { get; set; }
 
-        [JsonProperty("customerCreationTime")]
+        [JsonProperty("customerCreationTime", NullValueHandling = NullValueHandling.Ignore)]
         public string CustomerCreationTime { get; set; }
 
         public override string ToString() => JsonConvert.SerializeObject(this);
