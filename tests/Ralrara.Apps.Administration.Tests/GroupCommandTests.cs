@@ -92,6 +92,12 @@ namespace Ralrara.Apps.Administration.Tests
             var result = api.Run("update-group-settings", "nobody", "whoCanJoin=INVITED_CAN_JOIN");
             Assert.Equal(1, result.Exit);
             Assert.EndsWith("Group not found: nobody@example.com\n", result.Err);
+            api.Do("update-group-settings sales description=Sales_&_<Marketing>");
+            Assert.Contains("<apps:description>Sales_&amp;_&lt;Marketing&gt;</apps:description>", api.Get("/groups/v1/groups/sales@example.com"));
+            api.Settings["RALRARA_API_ENDPOINT"] = "http://127.0.0.1:1";
+            result = api.Run("update-group-settings", "sales", "whoCanJoin=INVITED_CAN_JOIN");
+            Assert.Equal(1, result.Exit);
+            Assert.Contains("(127.0.0.1:1)", result.Err);
         }
     }
 }

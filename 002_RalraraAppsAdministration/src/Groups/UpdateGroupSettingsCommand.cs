@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Security;
 using System.Text;
 using System.Threading;
 using System.Xml;
@@ -63,6 +64,12 @@ namespace Ralrara.Apps.Administration.Groups
 					context.DebugLine(GetResponseBody(response as HttpWebResponse));
 					break;				
 				} catch (WebException exception) {
+					// With no response (a timeout or a failed connection) the failure itself is
+					// reported.
+					if (exception.Response == null) {
+						context.ErrorLine(exception.Message);
+						return false;
+					}
 					string responseBody = GetResponseBody(exception.Response as HttpWebResponse);
 					string reason = ParseInternalReason(responseBody);
 					// Only "Serving Limit Exceeded" is retried, and the retries stop after about
@@ -93,9 +100,8 @@ namespace Ralrara.Apps.Administration.Groups
 			var builder = new StringBuilder();
 			builder.AppendLine("<entry xmlns=\"http://www.w3.org/2005/Atom\" xmlns:apps=\"http://schemas.google.com/apps/2006\" xmlns:gd=\"http://schemas.google.com/g/2005\">");
 			foreach(KeyValuePair<string, string> setting in settings) {
-				// Keys and values are written into the XML without escaping, so a value containing
-				// "<" or "&" breaks the entry.
-				builder.AppendLine(string.Format("  <apps:{0}>{1}</apps:{2}>", setting.Key, setting.Value, setting.Key));
+				// Values are escaped, so a value may contain "<" or "&"; keys are written as they are.
+				builder.AppendLine(string.Format("  <apps:{0}>{1}</apps:{2}>", setting.Key, SecurityElement.Escape(setting.Value), setting.Key));
 			}
 			return builder.AppendLine("</entry>").ToString();
 		}
