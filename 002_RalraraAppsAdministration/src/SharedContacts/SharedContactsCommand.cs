@@ -114,8 +114,9 @@ namespace Ralrara.Apps.Administration.SharedContacts
         protected ContactEntry AddSharedContact(ContactEntry contact)
         {
             // Refuses with code "1300" when the cache already holds the same primary address; a
-            // contact with no primary address is looked up under a null key.
-            if (GetSharedContacts().ContainsKey(FindPrimaryEmail(contact)))
+            // contact with no primary address is inserted without that check.
+            var primaryEmail = FindPrimaryEmail(contact);
+            if (primaryEmail != null && GetSharedContacts().ContainsKey(primaryEmail))
                 throw new AppsException("1300", String.Empty, String.Empty);
 
             // Makes up to four insert attempts (retry 0 to 3), each logged to the debug output;
@@ -152,9 +153,9 @@ namespace Ralrara.Apps.Administration.SharedContacts
         protected ContactEntry UpdateSharedContext(ContactEntry contact)
         {
             // Only contacts already in the cache under their primary address can be updated;
-            // otherwise code "1301".
+            // otherwise, or with no primary address, code "1301".
             var primaryEmail = FindPrimaryEmail(contact);
-            if (!GetSharedContacts().ContainsKey(primaryEmail))
+            if (primaryEmail == null || !GetSharedContacts().ContainsKey(primaryEmail))
                 throw new AppsException("1301", String.Empty, String.Empty);
 
             return AddToCache(GetService().Update(contact));
