@@ -38,7 +38,7 @@ namespace Ralrara.Apps.Administration.Groups
 				memberKey = entry.Email = ResolveEmail(args[1]);
 			}
 
-			// Find matches by email only, so a "*" entry is never found and is always inserted.
+			// Find matches by email, or by id for the "*" entry.
 			GroupMember member = Find(groupKey, memberKey);
 
 			if (member == null) {
@@ -60,7 +60,7 @@ namespace Ralrara.Apps.Administration.Groups
 
 		private GroupMember Find(string groupKey, string memberKey)
 		{
-			return List(groupKey).Find(member => (member.Email == memberKey));
+			return List(groupKey).Find(member => (member.Email == memberKey || member.Id == memberKey));
 		}
 	}
 }
