@@ -66,40 +66,40 @@ namespace Ralrara.Apps.Administration.Drive
          decimal minUsage = -1; // minimum usage to report threshold
 
          // When several unit options are given, the last one wins.
-         foreach (string error in args)
+         foreach (string arg in args)
          {
-            if (error.Equals("-kb", StringComparison.CurrentCultureIgnoreCase))
+            if (arg.Equals("-kb", StringComparison.CurrentCultureIgnoreCase))
             {
                unit = 1024;
             }
             else
-            if (error.Equals("-mb", StringComparison.CurrentCultureIgnoreCase))
+            if (arg.Equals("-mb", StringComparison.CurrentCultureIgnoreCase))
             {
                unit = 1024 * 1024;
             }
             else
-            if (error.Equals("-gb", StringComparison.CurrentCultureIgnoreCase))
+            if (arg.Equals("-gb", StringComparison.CurrentCultureIgnoreCase))
             {
                // The cast makes the product long; 1024^3 in int arithmetic overflows and would not
                // compile as a constant.
                unit = (long)1024 * 1024 * 1024;
             }
             else
-            if (error.StartsWith("-over:", StringComparison.CurrentCultureIgnoreCase))
+            if (arg.StartsWith("-over:", StringComparison.CurrentCultureIgnoreCase))
             {
                // Setting the currency symbol to "%" lets NumberStyles.Any accept "-over:80%" as
                // 80; text that is not a number throws FormatException.
                var info = new NumberFormatInfo();
                info.CurrencySymbol = "%";
-               minUsage = decimal.Parse(error.Substring("-over:".Length), NumberStyles.Any, info);
+               minUsage = decimal.Parse(arg.Substring("-over:".Length), NumberStyles.Any, info);
             }
             else
-            if (error.Equals("-u", StringComparison.CurrentCultureIgnoreCase))
+            if (arg.Equals("-u", StringComparison.CurrentCultureIgnoreCase))
             {
                isLoginNameOnly = true;
             }
             else
-            if (error.StartsWith("-"))
+            if (arg.StartsWith("-"))
             {
                   GetContext().ErrorLine("コマンドの構文が間違っています。");
                   return false;

@@ -27,9 +27,9 @@ namespace Ralrara.Apps.Administration.Resources
          List<AppsExtendedEntry> resources;
          // Any argument equal to -full, ignoring case and position, turns on full output; other
          // arguments are ignored.
-         foreach (var error in args)
+         foreach (var arg in args)
          {
-            if (error.Equals("-full", System.StringComparison.CurrentCultureIgnoreCase))
+            if (arg.Equals("-full", System.StringComparison.CurrentCultureIgnoreCase))
             {
                isFullInfoNeeded = true;
             }

@@ -87,7 +87,7 @@ namespace Ralrara.Apps.Administration.SharedContacts
             }
             catch (KeyNotFoundException)
             {
-                // A missing address is reported as error code "1301", which UpdateSharedContext
+                // A missing address is reported as error code "1301", which UpdateSharedContact
                 // also uses.
                 throw new AppsException("1301", String.Empty, String.Empty);
             }
@@ -150,7 +150,7 @@ namespace Ralrara.Apps.Administration.SharedContacts
         /// </summary>
         /// <param name="contact">共有連絡先。</param>
         /// <returns>更新された共有連絡先。</returns>
-        protected ContactEntry UpdateSharedContext(ContactEntry contact)
+        protected ContactEntry UpdateSharedContact(ContactEntry contact)
         {
             // Only contacts already in the cache under their primary address can be updated;
             // otherwise, or with no primary address, code "1301".

@@ -91,27 +91,27 @@ namespace Ralrara.Apps.Administration.SharedContacts
             {
                 // The helper returns whether the list changed, and only then does this count as an
                 // update.
-                var feasible = ContactUtils.UpdatePhonenumbers(contact.Phonenumbers, 
+                var changed = ContactUtils.UpdatePhonenumbers(contact.Phonenumbers, 
                                                    ProvisioningUtils.Split(nameValuePair["phone"]),
                                                    context);
 
-                if (feasible)
+                if (changed)
                     updated = true;
             }
 
             if (nameValuePair.ContainsKey("email"))
             {
-                var feasible = ContactUtils.UpdateEmails(contact.Emails,
+                var changed = ContactUtils.UpdateEmails(contact.Emails,
                                            ProvisioningUtils.Split(nameValuePair["email"]),
                                            context);
-                if (feasible)
+                if (changed)
                     updated = true;
             }
 
             // The server is called only when some field differs, so repeating the same values
             // makes no request.
             if (updated)
-                UpdateSharedContext(contact);
+                UpdateSharedContact(contact);
 
             return true;
         }
