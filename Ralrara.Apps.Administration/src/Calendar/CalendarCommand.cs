@@ -104,7 +104,7 @@ namespace Ralrara.Apps.Administration.Calendar {
             string requestJson = JsonConvert.SerializeObject(newAcl);
             context.DebugLine("Request: {0}", requestJson);
 
-            string responseJson = HttpPost(JsonConvert.SerializeObject(newAcl), "https://www.googleapis.com/calendar/v3/calendars/{0}/acl", ResolveEmail(args[0]));
+            string responseJson = HttpPost(requestJson, "https://www.googleapis.com/calendar/v3/calendars/{0}/acl", ResolveEmail(args[0]));
 
             context.DebugLine("Response: {0}", responseJson);
 

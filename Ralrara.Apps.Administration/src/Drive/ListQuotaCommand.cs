@@ -109,7 +109,7 @@ namespace Ralrara.Apps.Administration.Drive
          // A user id is only taken from the first argument; otherwise all users are listed.
          if (args.Length > 0 && !args[0].StartsWith("-"))
          {
-            ListQuota(ResolveEmail(ResolveEmail(args[0])), service, unit, minUsage, isLoginNameOnly);
+            ListQuota(ResolveEmail(args[0]), service, unit, minUsage, isLoginNameOnly);
          }
          else
          {

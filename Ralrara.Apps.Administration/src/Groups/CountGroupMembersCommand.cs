@@ -25,7 +25,7 @@ namespace Ralrara.Apps.Administration.Groups
 			if (args.Length != 0) {
 				// Only members that pass Acceptable are counted, so subclasses can narrow the
 				// count.
-				context.WriteLine(List((ResolveEmail(args[0]))).FindAll(Acceptable).Count);
+				context.WriteLine(List(ResolveEmail(args[0])).FindAll(Acceptable).Count);
 			} else {
 				List().ForEach(delegate (KeyValuePair<string, List<GroupMember>> entry) {
 					context.Write(entry.Key);

@@ -17,7 +17,7 @@ namespace Ralrara.Apps.Administration.Users
         protected override bool Acceptable(User user)
         {
             // Limits the inherited count to users with administrator rights.
-            return user.IsAdmin ? true : false;
+            return user.IsAdmin;
         }
 
         #endregion CountUsersCommand members

@@ -17,7 +17,7 @@ namespace Ralrara.Apps.Administration.Users
         protected override bool Acceptable(User user)
         {
             // Limits the inherited count to users whose suspended flag is true.
-            return user.Suspended ? true : false;
+            return user.Suspended;
         }
 
         #endregion CountUsersCommand members

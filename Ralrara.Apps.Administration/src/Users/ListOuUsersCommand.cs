@@ -62,8 +62,8 @@ namespace Ralrara.Apps.Administration.Users
         /// <param name="context">管理操作のコンテキスト。</param>
         private void ListAllOuUsers(IAdministrationContext context)
         {
-            // The second argument to List appears to select users below the root too, each shown
-            // with their unit name.
+            // The second argument to List keeps the users of every unit below the root too, each
+            // shown with their unit name.
             List("/", true).ForEach(delegate(User user)
             {
                 context.WriteLine("{0}\t{1}", OrgUnitName(user.OrgUnitPath), user.PrimaryEmail);
